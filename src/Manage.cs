@@ -1,11 +1,18 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
+using POSLink;
 
 namespace POSLinkTest
 {
     public partial class Manage : UserControl
     {
+        PosLink pg = new PosLink();
+        WaitForm waitform_sample1 = new WaitForm();
+        public Manage()
+        {
+            InitializeComponent();
+        }
 
         private void saveBrowser_Click(object sender, EventArgs e)
         {

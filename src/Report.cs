@@ -104,16 +104,17 @@ namespace POSLinkTest
                     break;
                 }
             }
-            // Give ShowDialog time to put the dialog on screen, so the Hide below has something to
-            // hide.
+            // Give ShowDialog time to put the dialog on screen, so the Close below has something to
+            // close.
             System.Threading.Thread.Sleep(100);
-            this.Invoke(new MethodInvoker(() =>
+            waitform_sample1.Invoke(new MethodInvoker(() =>
             {
                 try
                 {
-                    // Hiding the dialog lets ShowDialog return on the worker thread. Both
-                    // exceptions are swallowed because the dialog may already be gone.
-                    waitform_sample1.Hide();
+                    // Closing the dialog, on its own thread, lets ShowDialog return on the worker
+                    // thread and enables this window again. Both exceptions are swallowed because
+                    // the dialog may already be gone.
+                    waitform_sample1.Close();
                 }
                 catch (ObjectDisposedException)
                 {
