@@ -35,12 +35,14 @@ namespace POSLinkTest.Tests
                     {
                         Ui.Field<ComboBox>(report, "RT_CB_TransType").SelectedItem = "LOCALTOTALREPORT";
                         Ui.Field<ComboBox>(report, "RT_CB_EDCType").SelectedItem = "CREDIT";
+                        Ui.Field<TextBox>(report, "RT_TB_ExtData").Text = "TIP=1\r\nNOTE=a b";
                         Ui.Field<Button>(report, "RT_BN_STP").PerformClick();
 
                         Assert.Equal("3", Ui.Field<TextBox>(report, "RS_TB_CreditCount").Text);
                         Assert.Equal("1550", Ui.Field<TextBox>(report, "RS_TB_CreditAmount").Text);
                         Assert.Equal("3", Ui.Field<TextBox>(report, "RS_TB_TotalRecord").Text);
                         Assert.Equal("0", Ui.Field<TextBox>(report, "RS_TB_DebitCount").Text);
+                        Assert.Equal("TIP=1\r\nNOTE=a b", Ui.Field<TextBox>(report, "RS_TB_ExtData").Text);
                         Assert.True(Ui.Field<GroupBox>(report, "GB_Report_Response").Visible);
                         Assert.True(IsEnabled(host));
 

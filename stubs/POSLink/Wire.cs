@@ -1,5 +1,7 @@
 // Part of the stand-ins for the POSLink library and the payment terminal: the plain-text message
-// format between them. A message is one Name=Value line a field, ended by a blank line.
+// format between them. A message is one Name=Value line a field, ended by a blank line; values are
+// percent-encoded, since ExtData may hold line breaks.
+using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -11,7 +13,7 @@ namespace POSLink
         {
             foreach (KeyValuePair<string, string> field in fields)
             {
-                writer.Write(field.Key + "=" + field.Value + "\n");
+                writer.Write(field.Key + "=" + Uri.EscapeDataString(field.Value ?? "") + "\n");
             }
             writer.Write("\n");
             writer.Flush();
@@ -27,7 +29,7 @@ namespace POSLink
                 int eq = line.IndexOf('=');
                 if (eq > 0)
                 {
-                    fields[line.Substring(0, eq)] = line.Substring(eq + 1);
+                    fields[line.Substring(0, eq)] = Uri.UnescapeDataString(line.Substring(eq + 1));
                 }
             }
             return line == null ? null : fields;
