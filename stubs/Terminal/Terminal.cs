@@ -68,17 +68,17 @@ namespace Terminal
             Dictionary<string, string> answer = new Dictionary<string, string>();
             answer["ResultCode"] = "000000";
             answer["ResultTxt"] = "OK";
-            answer["ReportType"] = Get(request, "TransType");
-            answer["EDCType"] = Get(request, "EDCType");
-            answer["CardType"] = Get(request, "CardType");
-            answer["PaymentType"] = Get(request, "PaymentType");
-            answer["ExtData"] = Get(request, "ExtData");
+            answer["ReportType"] = request["TransType"];
+            answer["EDCType"] = request["EDCType"];
+            answer["CardType"] = request["CardType"];
+            answer["PaymentType"] = request["PaymentType"];
+            answer["ExtData"] = request["ExtData"];
 
-            string edcType = Get(request, "EDCType") == "ALL" ? "" : Get(request, "EDCType");
+            string edcType = request["EDCType"] == "ALL" ? "" : request["EDCType"];
             List<string[]> records = batch.Skip(1).Select(line => line.Split(','))
-                .Where(r => r.Length >= 8 && Matches(edcType, r[0]) && Matches(Get(request, "CardType"), r[1])
-                    && Matches(Get(request, "PaymentType"), r[2]) && Matches(Get(request, "RefNum"), r[4])
-                    && Matches(Get(request, "AuthCode"), r[5]) && Matches(Get(request, "ECRRefNum"), r[6]))
+                .Where(r => r.Length >= 8 && Matches(edcType, r[0]) && Matches(request["CardType"], r[1])
+                    && Matches(request["PaymentType"], r[2]) && Matches(request["RefNum"], r[4])
+                    && Matches(request["AuthCode"], r[5]) && Matches(request["ECRRefNum"], r[6]))
                 .ToList();
             answer["TotalRecord"] = records.Count.ToString();
             foreach (KeyValuePair<string, string> edc in EDCFields)
@@ -92,7 +92,7 @@ namespace Terminal
 
             // RecordNum counts the matching records from 1.
             int number;
-            if (int.TryParse(Get(request, "RecordNum"), out number) && number >= 1 && number <= records.Count)
+            if (int.TryParse(request["RecordNum"], out number) && number >= 1 && number <= records.Count)
             {
                 string[] record = records[number - 1];
                 answer["RecordNumber"] = number.ToString();
@@ -118,12 +118,6 @@ namespace Terminal
         private static bool Matches(string wanted, string value)
         {
             return wanted.Length == 0 || wanted == value;
-        }
-
-        private static string Get(Dictionary<string, string> request, string name)
-        {
-            string value;
-            return request.TryGetValue(name, out value) ? value : "";
         }
     }
 }
