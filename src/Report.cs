@@ -104,9 +104,12 @@ namespace POSLinkTest
                     break;
                 }
             }
-            // Give ShowDialog time to put the dialog on screen, so the Close below has something to
-            // close.
-            System.Threading.Thread.Sleep(100);
+            // Give ShowDialog time to make the dialog's window, so the Close below has something to
+            // close. A slow start on the worker thread can take longer than one pause.
+            while (!waitform_sample1.IsHandleCreated && !waitform_sample1.IsDisposed)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
             waitform_sample1.Invoke(new MethodInvoker(() =>
             {
                 try

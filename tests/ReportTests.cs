@@ -4,6 +4,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -87,6 +89,33 @@ namespace POSLinkTest.Tests
                     Assert.True(IsEnabled(host));
                 }
             });
+        }
+
+        [Fact]
+        public void AWaitDialogSlowToAppearIsStillClosed()
+        {
+            Ui.Run(() =>
+            {
+                Report report = new Report();
+                typeof(Report).GetField("waitform_sample1", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(report, new SlowWaitForm());
+                using (Form host = Ui.Show(report))
+                {
+                    Button start = Ui.Field<Button>(report, "RT_BN_STP");
+                    Assert.Equal("Error Processing Manage: The report command is not set.", Ui.MessageBoxOf(start));
+                    Assert.True(IsEnabled(host));
+                }
+            });
+        }
+
+        /// <summary>A wait dialog whose window takes longer to make than the terminal takes to answer.</summary>
+        private class SlowWaitForm : WaitForm
+        {
+            protected override void CreateHandle()
+            {
+                Thread.Sleep(500);
+                base.CreateHandle();
+            }
         }
 
         [Fact]
