@@ -104,9 +104,10 @@ namespace POSLinkTest
                     break;
                 }
             }
-            // Give ShowDialog time to make the dialog's window, so the Close below has something to
-            // close. A slow start on the worker thread can take longer than one pause.
-            while (!waitform_sample1.IsHandleCreated && !waitform_sample1.IsDisposed)
+            // Give ShowDialog time to make the dialog's window on the worker thread, so the Close
+            // below has something to close and runs there. A slow start can take longer than one
+            // pause, and until the window is the worker's, Invoke would run the Close on this thread.
+            while ((!waitform_sample1.IsHandleCreated || !waitform_sample1.InvokeRequired) && !waitform_sample1.IsDisposed)
             {
                 System.Threading.Thread.Sleep(100);
             }

@@ -66,7 +66,8 @@ namespace POSLinkTest.Tests
                         ProcessTransResult result = null;
                         Thread transaction = new Thread(() => result = pg.ProcessTrans());
                         transaction.Start();
-                        silent.AcceptTcpClient();
+                        // Kept, so the collector doesn't close it and reset the connection first.
+                        TcpClient terminal = silent.AcceptTcpClient();
                         wait.Show();
                         Stopwatch clock = Stopwatch.StartNew();
                         cancel.PerformClick();
@@ -77,6 +78,7 @@ namespace POSLinkTest.Tests
                         Assert.Equal("The transaction was cancelled.", result.Msg);
                         Assert.Equal("POSLink is Cancelling,Please wait", wait.Info0.Text);
                         wait.Close();
+                        terminal.Close();
                     }
                 });
             }

@@ -111,10 +111,14 @@ namespace POSLinkTest.Tests
         /// <summary>A wait dialog whose window takes longer to make than the terminal takes to answer.</summary>
         private class SlowWaitForm : WaitForm
         {
-            protected override void CreateHandle()
+            protected override void WndProc(ref Message m)
             {
-                Thread.Sleep(500);
-                base.CreateHandle();
+                const int WM_CREATE = 0x1;
+                if (m.Msg == WM_CREATE)
+                {
+                    Thread.Sleep(500);
+                }
+                base.WndProc(ref m);
             }
         }
 
