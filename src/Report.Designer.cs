@@ -54,9 +54,9 @@ namespace POSLinkTest
             this.RS_LB_CvResponse = new System.Windows.Forms.Label();
             this.RS_LB_CardType = new System.Windows.Forms.Label();
             this.RS_LB_ApprovAmount = new System.Windows.Forms.Label();
-            this.label4 = new System.Windows.Forms.Label();
-            this.label3 = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
+            this.RS_LB_EDCType = new System.Windows.Forms.Label();
+            this.RS_LB_ResultTxt = new System.Windows.Forms.Label();
+            this.RS_LB_ResultCode = new System.Windows.Forms.Label();
             this.RS_LB_Message = new System.Windows.Forms.Label();
             this.RS_TB_Message = new System.Windows.Forms.TextBox();
             this.RS_TB_HostResponse = new System.Windows.Forms.TextBox();
@@ -121,7 +121,7 @@ namespace POSLinkTest
             this.RS_LB_ECRRefNum = new System.Windows.Forms.Label();
             this.TP_RESPONSE5 = new System.Windows.Forms.TabPage();
             this.RS_TB_TransTotal = new System.Windows.Forms.TextBox();
-            this.label1 = new System.Windows.Forms.Label();
+            this.RS_LB_TransTotal = new System.Windows.Forms.Label();
             this.RS_LB_ExtData = new System.Windows.Forms.Label();
             this.RS_TB_ExtData = new System.Windows.Forms.TextBox();
             this.tabPage1 = new System.Windows.Forms.TabPage();
@@ -501,9 +501,9 @@ namespace POSLinkTest
             this.TP_RESPONSE3.Controls.Add(this.RS_LB_CvResponse);
             this.TP_RESPONSE3.Controls.Add(this.RS_LB_CardType);
             this.TP_RESPONSE3.Controls.Add(this.RS_LB_ApprovAmount);
-            this.TP_RESPONSE3.Controls.Add(this.label4);
-            this.TP_RESPONSE3.Controls.Add(this.label3);
-            this.TP_RESPONSE3.Controls.Add(this.label2);
+            this.TP_RESPONSE3.Controls.Add(this.RS_LB_EDCType);
+            this.TP_RESPONSE3.Controls.Add(this.RS_LB_ResultTxt);
+            this.TP_RESPONSE3.Controls.Add(this.RS_LB_ResultCode);
             this.TP_RESPONSE3.Controls.Add(this.RS_LB_Message);
             this.TP_RESPONSE3.Controls.Add(this.RS_TB_Message);
             this.TP_RESPONSE3.Controls.Add(this.RS_TB_HostResponse);
@@ -645,32 +645,32 @@ namespace POSLinkTest
             this.RS_LB_ApprovAmount.TabIndex = 299;
             this.RS_LB_ApprovAmount.Text = "ApprovedAmount";
             // 
-            // label4
+            // RS_LB_EDCType
             // 
-            this.label4.AutoSize = true;
-            this.label4.Location = new System.Drawing.Point(64, 69);
-            this.label4.Name = "label4";
-            this.label4.Size = new System.Drawing.Size(56, 13);
-            this.label4.TabIndex = 273;
-            this.label4.Text = "EDC Type";
+            this.RS_LB_EDCType.AutoSize = true;
+            this.RS_LB_EDCType.Location = new System.Drawing.Point(64, 69);
+            this.RS_LB_EDCType.Name = "RS_LB_EDCType";
+            this.RS_LB_EDCType.Size = new System.Drawing.Size(56, 13);
+            this.RS_LB_EDCType.TabIndex = 273;
+            this.RS_LB_EDCType.Text = "EDC Type";
             // 
-            // label3
+            // RS_LB_ResultTxt
             // 
-            this.label3.AutoSize = true;
-            this.label3.Location = new System.Drawing.Point(65, 40);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(55, 13);
-            this.label3.TabIndex = 272;
-            this.label3.Text = "Result Txt";
+            this.RS_LB_ResultTxt.AutoSize = true;
+            this.RS_LB_ResultTxt.Location = new System.Drawing.Point(65, 40);
+            this.RS_LB_ResultTxt.Name = "RS_LB_ResultTxt";
+            this.RS_LB_ResultTxt.Size = new System.Drawing.Size(55, 13);
+            this.RS_LB_ResultTxt.TabIndex = 272;
+            this.RS_LB_ResultTxt.Text = "Result Txt";
             // 
-            // label2
+            // RS_LB_ResultCode
             // 
-            this.label2.AutoSize = true;
-            this.label2.Location = new System.Drawing.Point(56, 16);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(65, 13);
-            this.label2.TabIndex = 271;
-            this.label2.Text = "Result Code";
+            this.RS_LB_ResultCode.AutoSize = true;
+            this.RS_LB_ResultCode.Location = new System.Drawing.Point(56, 16);
+            this.RS_LB_ResultCode.Name = "RS_LB_ResultCode";
+            this.RS_LB_ResultCode.Size = new System.Drawing.Size(65, 13);
+            this.RS_LB_ResultCode.TabIndex = 271;
+            this.RS_LB_ResultCode.Text = "Result Code";
             // 
             // RS_LB_Message
             // 
@@ -1208,7 +1208,7 @@ namespace POSLinkTest
             // 
             this.TP_RESPONSE5.BackColor = System.Drawing.Color.White;
             this.TP_RESPONSE5.Controls.Add(this.RS_TB_TransTotal);
-            this.TP_RESPONSE5.Controls.Add(this.label1);
+            this.TP_RESPONSE5.Controls.Add(this.RS_LB_TransTotal);
             this.TP_RESPONSE5.Controls.Add(this.RS_LB_ExtData);
             this.TP_RESPONSE5.Controls.Add(this.RS_TB_ExtData);
             this.TP_RESPONSE5.Location = new System.Drawing.Point(4, 22);
@@ -1225,14 +1225,14 @@ namespace POSLinkTest
             this.RS_TB_TransTotal.Size = new System.Drawing.Size(317, 249);
             this.RS_TB_TransTotal.TabIndex = 362;
             // 
-            // label1
+            // RS_LB_TransTotal
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(31, 210);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(58, 13);
-            this.label1.TabIndex = 361;
-            this.label1.Text = "TransTotal";
+            this.RS_LB_TransTotal.AutoSize = true;
+            this.RS_LB_TransTotal.Location = new System.Drawing.Point(31, 210);
+            this.RS_LB_TransTotal.Name = "RS_LB_TransTotal";
+            this.RS_LB_TransTotal.Size = new System.Drawing.Size(58, 13);
+            this.RS_LB_TransTotal.TabIndex = 361;
+            this.RS_LB_TransTotal.Text = "TransTotal";
             // 
             // RS_LB_ExtData
             // 
@@ -1914,9 +1914,9 @@ namespace POSLinkTest
         private System.Windows.Forms.GroupBox GB_Report_Response;
         private System.Windows.Forms.TabControl TC_RESPONSE;
         private System.Windows.Forms.TabPage TP_RESPONSE3;
-        private System.Windows.Forms.Label label4;
-        private System.Windows.Forms.Label label3;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label RS_LB_EDCType;
+        private System.Windows.Forms.Label RS_LB_ResultTxt;
+        private System.Windows.Forms.Label RS_LB_ResultCode;
         private System.Windows.Forms.Label RS_LB_Message;
         private System.Windows.Forms.TextBox RS_TB_Message;
         private System.Windows.Forms.TextBox RS_TB_HostResponse;
@@ -1996,7 +1996,7 @@ namespace POSLinkTest
         private System.Windows.Forms.Label RS_LB_CvResponse;
         private System.Windows.Forms.Label RS_LB_CardType;
         private System.Windows.Forms.Label RS_LB_ApprovAmount;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label RS_LB_TransTotal;
         private System.Windows.Forms.TextBox RS_TB_TransTotal;
         private System.Windows.Forms.Label RT_LB_SAFIndicator;
         private System.Windows.Forms.TextBox RT_TB_SAFIndicator;
