@@ -78,8 +78,7 @@ namespace POSLinkTest
             report.ExtData = RT_TB_ExtData.Text;
 
             iThreadRunFlag = 0;
-            System.Threading.ThreadStart threadStart = new System.Threading.ThreadStart(run);
-            System.Threading.Thread thread = new System.Threading.Thread(threadStart);
+            System.Threading.Thread thread = new System.Threading.Thread(run);
             // Windows Forms dialogs expect a single-threaded apartment, and this has to be set
             // before Start.
             thread.TrySetApartmentState(System.Threading.ApartmentState.STA);
